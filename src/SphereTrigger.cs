@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SphereTrigger : MonoBehaviour
+{
+	public bool sphereTriggered;
+}
