@@ -1,5 +1,5 @@
 // The start: does the engine's part. Builds scene 0, then reads one command a line and runs one
-// frame after each, loading the scene that a script asks for.
+// frame after each, loading the scene that a script asks for and running its first frame.
 using System;
 using System.Collections;
 using System.Linq;
@@ -29,6 +29,7 @@ void Step()
 	if (Application.loadedLevel != scene) {
 		scene = Application.loadedLevel;
 		Scenes.Load (scene);
+		Step ();
 	}
 }
 
