@@ -91,9 +91,10 @@ public static class Scenes
 	static GameObject Add(string name, GameObject parent = null, float x = 0, float y = 0, float z = 0, bool active = true)
 	{
 		GameObject obj = new GameObject (name);
-		Vector3 at = parent == null ? new Vector3 () : parent.transform.position;
+		Vector3 at = new Vector3 ();
 		if (parent != null) {
 			obj.transform.parent = parent.transform;
+			at = parent.transform.position;
 		}
 		obj.transform.position = new Vector3 (at.x + x, at.y + y, at.z + z);
 		obj.SetActive (active);
