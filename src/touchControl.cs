@@ -59,11 +59,10 @@ public class touchControl : MonoBehaviour
 						else if((sign) < 0)
 						{
 							transform.Rotate(-(sign), 0, 0);
-							// The downward limit is 20: a one-degree step landing between 20 and
-							// 21 snaps back to 20.
+							// The downward limit is 20: anything between 20 and 335 snaps back to 20.
 							if(transform.localEulerAngles.x > 20)
 							{
-								if(transform.localEulerAngles.x < 21)
+								if(transform.localEulerAngles.x < 335)
 								{
 									transform.localEulerAngles = new Vector3 (20, transform.localEulerAngles.y, 0);
 								}

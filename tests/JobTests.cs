@@ -310,5 +310,11 @@ public class JobTests
 		Finger (TouchPhase.Moved, 600, 500);
 		Finger (TouchPhase.Moved, 600, 500);
 		Assert.Equal (new Vector3 (335, 2, 0), camera.localEulerAngles);
+
+		Finger (TouchPhase.Began, 540, 900);
+		for (int i = 0; i < 60; i++) {
+			Finger (TouchPhase.Moved, 540, 500);
+		}
+		Assert.Equal (20, camera.localEulerAngles.x);
 	}
 }
