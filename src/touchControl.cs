@@ -43,9 +43,9 @@ public class touchControl : MonoBehaviour
 
 						// Each Moved event turns exactly one degree, whatever the swipe speed.
 						float sign = Mathf.Sign(touch.position.y - startPos.y);
-						if((sign) > 0)
+						if(sign > 0)
 						{
-							transform.Rotate(-(sign), 0, 0);
+							transform.Rotate(-sign, 0, 0);
 							// localEulerAngles.x reads 0..360, so tilting up wraps below 360.
 							// Anything between 20 and 335 snaps to 335, e.g. 334 becomes 335.
 							if(transform.localEulerAngles.x < 335)
@@ -56,9 +56,9 @@ public class touchControl : MonoBehaviour
 								}
 							}
 						}
-						else if((sign) < 0)
+						else if(sign < 0)
 						{
-							transform.Rotate(-(sign), 0, 0);
+							transform.Rotate(-sign, 0, 0);
 							// The downward limit is 20: anything between 20 and 335 snaps back to 20.
 							if(transform.localEulerAngles.x > 20)
 							{
@@ -82,13 +82,13 @@ public class touchControl : MonoBehaviour
 						}
 
 						float sign = Mathf.Sign(touch.position.x - startPos.x);
-						if((sign) > 0)
+						if(sign > 0)
 						{
-							transform.Rotate(0, (sign), 0);
+							transform.Rotate(0, sign, 0);
 						}
-						else if((sign) < 0)
+						else if(sign < 0)
 						{
-							transform.Rotate(0, (sign), 0);
+							transform.Rotate(0, sign, 0);
 						}
 					}
 					break;
