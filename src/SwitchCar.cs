@@ -215,7 +215,7 @@ public class SwitchCar : MonoBehaviour
                 }
                 // The camera target is set on the first RCCCarCamera found, while distance and
                 // height went to mainCamera. Both steps expect these to be the same component.
-                FindObjectOfType<RCCCarCamera>().gameObject.GetComponent<RCCCarCamera>().playerCar = truck.transform;
+                FindObjectOfType<RCCCarCamera>().playerCar = truck.transform;
 
 
 			} else if (levelNumber == 6) {
@@ -288,7 +288,7 @@ public class SwitchCar : MonoBehaviour
 						}
 					}
 				}
-				FindObjectOfType<RCCCarCamera>().gameObject.GetComponent<RCCCarCamera>().playerCar = truck.transform;
+				FindObjectOfType<RCCCarCamera>().playerCar = truck.transform;
 
 
 
@@ -320,7 +320,7 @@ public class SwitchCar : MonoBehaviour
 				// Level 14 changes cars in the Lingo branch. The other two-car levels change cars
 				// in the Passied branch.
 				car2.GetComponent<RCCCarControllerV2>().enabled = true;
-				FindObjectOfType<RCCCarCamera>().gameObject.GetComponent<RCCCarCamera>().playerCar = car2.transform;
+				FindObjectOfType<RCCCarCamera>().playerCar = car2.transform;
 
 				foreach (Transform child in car2.transform) {
 					if (child.name == "Arrow") {
@@ -367,7 +367,7 @@ public class SwitchCar : MonoBehaviour
 				// Levels 2, 7 and 13 switch to car2 without parenting the first car to the
 				// trailer. Levels 5, 9, 11, 14 and 15 also parent it.
 				car2.GetComponent<RCCCarControllerV2>().enabled = true;
-				FindObjectOfType<RCCCarCamera>().gameObject.GetComponent<RCCCarCamera>().playerCar = car2.transform;
+				FindObjectOfType<RCCCarCamera>().playerCar = car2.transform;
 
 				foreach (Transform child in car2.transform) {
 					if (child.name == "Arrow") {
@@ -386,7 +386,7 @@ public class SwitchCar : MonoBehaviour
 				}
 				
 				car2.GetComponent<RCCCarControllerV2>().enabled = true;
-				FindObjectOfType<RCCCarCamera>().gameObject.GetComponent<RCCCarCamera>().playerCar = car2.transform;
+				FindObjectOfType<RCCCarCamera>().playerCar = car2.transform;
 				
 				foreach (Transform child in car2.transform) {
 					if (child.name == "Arrow") {
@@ -411,7 +411,7 @@ public class SwitchCar : MonoBehaviour
 				}
 				
 				car2.GetComponent<RCCCarControllerV2>().enabled = true;
-				FindObjectOfType<RCCCarCamera>().gameObject.GetComponent<RCCCarCamera>().playerCar = car2.transform;
+				FindObjectOfType<RCCCarCamera>().playerCar = car2.transform;
 				
 				foreach (Transform child in car2.transform) {
 					if (child.name == "Arrow") {
@@ -430,7 +430,7 @@ public class SwitchCar : MonoBehaviour
 				}
 				
 				car2.GetComponent<RCCCarControllerV2>().enabled = true;
-				FindObjectOfType<RCCCarCamera>().gameObject.GetComponent<RCCCarCamera>().playerCar = car2.transform;
+				FindObjectOfType<RCCCarCamera>().playerCar = car2.transform;
 				
 				foreach (Transform child in car2.transform) {
 					if (child.name == "Arrow") {
@@ -454,7 +454,7 @@ public class SwitchCar : MonoBehaviour
 				}
 				
 				car2.GetComponent<RCCCarControllerV2>().enabled = true;
-				FindObjectOfType<RCCCarCamera>().gameObject.GetComponent<RCCCarCamera>().playerCar = car2.transform;
+				FindObjectOfType<RCCCarCamera>().playerCar = car2.transform;
 				
 				foreach (Transform child in car2.transform) {
 					if (child.name == "Arrow") {
@@ -478,7 +478,7 @@ public class SwitchCar : MonoBehaviour
 				}
 				
 				car2.GetComponent<RCCCarControllerV2>().enabled = true;
-				FindObjectOfType<RCCCarCamera>().gameObject.GetComponent<RCCCarCamera>().playerCar = car2.transform;
+				FindObjectOfType<RCCCarCamera>().playerCar = car2.transform;
 				
 				foreach (Transform child in car2.transform) {
 					if (child.name == "Arrow") {
@@ -497,7 +497,7 @@ public class SwitchCar : MonoBehaviour
 				}
 				
 				car2.GetComponent<RCCCarControllerV2>().enabled = true;
-				FindObjectOfType<RCCCarCamera>().gameObject.GetComponent<RCCCarCamera>().playerCar = car2.transform;
+				FindObjectOfType<RCCCarCamera>().playerCar = car2.transform;
 				
 				foreach (Transform child in car2.transform) {
 					if (child.name == "Arrow") {
@@ -556,7 +556,7 @@ public class SwitchCar : MonoBehaviour
 			}
 		}
 
-		FindObjectOfType<RCCCarCamera>().gameObject.GetComponent<RCCCarCamera>().playerCar = car1.transform;
+		FindObjectOfType<RCCCarCamera>().playerCar = car1.transform;
 		// Cleared so car1's SphereTrigger starts unset each time control returns to car1.
 		car1.GetComponentInChildren<SphereTrigger>().sphereTriggered = false;
 
